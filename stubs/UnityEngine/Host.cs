@@ -25,20 +25,10 @@ namespace UnityEngine
         internal static int? sceneToLoad;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static readonly List<Timer> timers = new List<Timer>();
+        // Due Invokes (a method) and waiting coroutines (a routine).
+        internal static readonly List<(MonoBehaviour owner, string method, IEnumerator routine, double due)> timers = new List<(MonoBehaviour, string, IEnumerator, double)>();
         internal static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-
-        /// <summary>
-        /// A due Invoke (method) or a waiting coroutine (routine).
-        /// </summary>
-        internal class Timer
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public IEnumerator routine;
-            public double due;
-        }
 
         /// <summary>
         /// Takes the object and its children out of the scene: not updated, found or hit.
@@ -52,10 +42,7 @@ namespace UnityEngine
             }
         }
 
-        public static IEnumerable<Component> Components(GameObject obj)
-        {
-            return obj.components;
-        }
+        public static IEnumerable<Component> Components(GameObject obj) => obj.components;
 
         /// <summary>
         /// The mouse onto the screen point over a world point; false when it lies behind the camera.
@@ -96,7 +83,7 @@ namespace UnityEngine
             {
                 Call(behaviour, "Update");
             }
-            foreach (Timer timer in timers.Where(t => t.due <= time + 1e-6).ToList())
+            foreach (var timer in timers.Where(t => t.due <= time + 1e-6).ToList())
             {
                 timers.Remove(timer);
                 if (timer.owner.destroyed)
@@ -130,10 +117,7 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Live()
-        {
-            return behaviours.Where(b => b.gameObject.inScene && b.gameObject.activeInHierarchy).ToList();
-        }
+        static List<MonoBehaviour> Live() => behaviours.Where(b => b.gameObject.inScene && b.gameObject.activeInHierarchy).ToList();
 
         static void Remove(Object obj)
         {
@@ -164,7 +148,7 @@ namespace UnityEngine
             {
                 // Null waits one frame; WaitForSeconds waits in game time.
                 double wait = routine.Current is WaitForSeconds seconds ? seconds.seconds : Time.deltaTime;
-                timers.Add(new Timer { owner = owner, routine = routine, due = time + wait });
+                timers.Add((owner, null, routine, time + wait));
             }
         }
 

@@ -39,10 +39,7 @@ namespace UnityEngine
         internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            return a + (b - a) * Mathf.Clamp(t, 0, 1);
-        }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
@@ -51,10 +48,7 @@ namespace UnityEngine
             return distance <= maxDistanceDelta ? target : current + toTarget / distance * maxDistanceDelta;
         }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     public struct Quaternion
@@ -72,10 +66,7 @@ namespace UnityEngine
         /// <summary>
         /// Turns about z, then x, then y, in degrees.
         /// </summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
-        }
+        public static Quaternion Euler(float x, float y, float z) => Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
 
         static Quaternion Axis(float ax, float ay, float az, float degrees)
         {
@@ -91,12 +82,12 @@ namespace UnityEngine
         {
             get
             {
-                double m12 = 2 * (y * z - w * x);
-                double ex = Math.Asin(Math.Clamp(-m12, -1, 1)), ey, ez = 0;
+                double m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m12 = 2 * (y * z - w * x);
+                double ex = Math.Atan2(-m12, Math.Sqrt(m10 * m10 + m11 * m11)), ey, ez = 0;
                 if (Math.Abs(m12) < 0.9999)
                 {
                     ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-                    ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+                    ez = Math.Atan2(m10, m11);
                 }
                 else
                 {
@@ -107,10 +98,7 @@ namespace UnityEngine
             }
         }
 
-        static float Degrees(double radians)
-        {
-            return (float)((radians * 180 / Math.PI + 360) % 360);
-        }
+        static float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -128,23 +116,13 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(axis, t);
         }
 
-        internal static Quaternion Inverse(Quaternion q)
-        {
-            return new Quaternion(-q.x, -q.y, -q.z, q.w);
-        }
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 from = fromDirection.normalized, to = toDirection.normalized;
-            float dot = Vector3.Dot(from, to);
-            if (dot < -0.9999f)
-            {
-                // Opposite directions: half a turn about any axis square to them.
-                Vector3 axis = Vector3.Cross(from, Math.Abs(from.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0)).normalized;
-                return new Quaternion(axis.x, axis.y, axis.z, 0);
-            }
             Vector3 cross = Vector3.Cross(from, to);
-            return Normalize(new Quaternion(cross.x, cross.y, cross.z, 1 + dot));
+            return Normalize(new Quaternion(cross.x, cross.y, cross.z, 1 + Vector3.Dot(from, to)));
         }
 
         /// <summary>
@@ -162,19 +140,11 @@ namespace UnityEngine
             float length = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
-
-        public override string ToString()
-        {
-            return eulerAngles.ToString();
-        }
     }
 
     public static class Mathf
     {
-        public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : value > max ? max : value;
-        }
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
         /// <summary>
         /// Eases toward target like a critically damped spring that settles in about smoothTime.
@@ -235,18 +205,12 @@ namespace UnityEngine
     {
         static readonly System.Random source = new System.Random();
 
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)source.NextDouble() * (maxInclusive - minInclusive);
-        }
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)source.NextDouble() * (maxInclusive - minInclusive);
 
         /// <summary>
         /// The int overload leaves out max.
         /// </summary>
-        public static int Range(int minInclusive, int maxExclusive)
-        {
-            return maxExclusive > minInclusive ? source.Next(minInclusive, maxExclusive) : minInclusive;
-        }
+        public static int Range(int minInclusive, int maxExclusive) => maxExclusive > minInclusive ? source.Next(minInclusive, maxExclusive) : minInclusive;
 
         public static Vector3 onUnitSphere
         {

@@ -14,10 +14,7 @@ namespace UnityEngine
         /// <summary>
         /// Removes a GameObject with its children, or one component, at the end of the frame.
         /// </summary>
-        public static void Destroy(Object obj)
-        {
-            Host.toDestroy.Add(obj);
-        }
+        public static void Destroy(Object obj) => Host.toDestroy.Add(obj);
 
         /// <summary>
         /// Clones the whole hierarchy; fields that point inside the original point to the clone's parts.
@@ -33,7 +30,8 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
+                        object value = field.GetValue(pair.Key);
+                        field.SetValue(pair.Value, value is Object obj && map.TryGetValue(obj, out Object part) ? part : value);
                     }
                 }
             }
@@ -62,24 +60,6 @@ namespace UnityEngine
             }
             return copy;
         }
-
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
-            if (value is Object obj && map.TryGetValue(obj, out Object copy))
-            {
-                return copy;
-            }
-            if (value is Array array)
-            {
-                var copied = (Array)array.Clone();
-                for (int i = 0; i < copied.Length; i++)
-                {
-                    copied.SetValue(Remap(copied.GetValue(i), map), i);
-                }
-                return copied;
-            }
-            return value;
-        }
     }
 
     public class GameObject : Object
@@ -100,10 +80,7 @@ namespace UnityEngine
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Transform transform => (Transform)components[0];
 
-        public T AddComponent<T>() where T : Component, new()
-        {
-            return (T)AddComponent(typeof(T));
-        }
+        public T AddComponent<T>() where T : Component, new() => (T)AddComponent(typeof(T));
 
         internal Component AddComponent(Type type)
         {
@@ -117,23 +94,14 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>() where T : Component
-        {
-            return components.OfType<T>().FirstOrDefault();
-        }
+        public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
-        public void SetActive(bool value)
-        {
-            activeSelf = value;
-        }
+        public void SetActive(bool value) => activeSelf = value;
 
         /// <summary>
         /// Active scene objects only; prefabs are never found.
         /// </summary>
-        public static GameObject Find(string name)
-        {
-            return Host.objects.FirstOrDefault(o => o.name == name && o.inScene && o.activeInHierarchy);
-        }
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.name == name && o.inScene && o.activeInHierarchy);
     }
 
     public class Component : Object
@@ -143,23 +111,14 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
-        public T GetComponent<T>() where T : Component
-        {
-            return gameObject.GetComponent<T>();
-        }
+        public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
         /// <summary>
         /// This object first, then its active children, depth first.
         /// </summary>
-        public T GetComponentInChildren<T>() where T : Component
-        {
-            return GetComponent<T>() ?? transform.children.Where(c => c.gameObject.activeSelf).Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
-        }
+        public T GetComponentInChildren<T>() where T : Component => GetComponent<T>() ?? transform.children.Where(c => c.gameObject.activeSelf).Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 
-        public bool CompareTag(string tag)
-        {
-            return gameObject.tag == tag;
-        }
+        public bool CompareTag(string tag) => gameObject.tag == tag;
     }
 
     public class Transform : Component
@@ -216,45 +175,27 @@ namespace UnityEngine
         public Vector3 up => rotation * new Vector3(0, 1, 0);
         public int childCount => children.Count;
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
+        public Transform GetChild(int index) => children[index];
 
         /// <summary>
         /// Moves along the object's own axes.
         /// </summary>
-        public void Translate(Vector3 translation)
-        {
-            position = position + rotation * translation;
-        }
+        public void Translate(Vector3 translation) => position = position + rotation * translation;
     }
 
     public class MonoBehaviour : Component
     {
         internal bool awoken, started;
 
-        public void Invoke(string methodName, float time)
-        {
-            Host.timers.Add(new Host.Timer { owner = this, method = methodName, due = Host.time + time });
-        }
+        public void Invoke(string methodName, float time) => Host.timers.Add((this, methodName, null, Host.time + time));
 
-        public void StartCoroutine(string methodName)
-        {
-            StartCoroutine((IEnumerator)Host.Call(this, methodName));
-        }
+        public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.Call(this, methodName));
 
         /// <summary>
         /// Runs to the first yield at once, like the engine.
         /// </summary>
-        public void StartCoroutine(IEnumerator routine)
-        {
-            Host.Resume(this, routine);
-        }
+        public void StartCoroutine(IEnumerator routine) => Host.Resume(this, routine);
 
-        public static void print(object message)
-        {
-            Host.output.WriteLine(message);
-        }
+        public static void print(object message) => Host.output.WriteLine(message);
     }
 }

@@ -9,10 +9,7 @@ namespace UnityEngine
     {
         public float pitch = 1, volume = 1;
 
-        public void Play()
-        {
-            Host.output.WriteLine("sound: " + name);
-        }
+        public void Play() => Host.output.WriteLine("sound: " + name);
     }
 
     public class ParticleSystem : Component
@@ -21,19 +18,13 @@ namespace UnityEngine
 
         public EmissionModule emission => new EmissionModule(this);
 
-        public void Play()
-        {
-            playing = true;
-        }
+        public void Play() => playing = true;
 
         public struct EmissionModule
         {
             readonly ParticleSystem system;
 
-            internal EmissionModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
+            internal EmissionModule(ParticleSystem system) => this.system = system;
 
             public bool enabled { get => system.emitting; set => system.emitting = value; }
         }
@@ -51,10 +42,7 @@ namespace UnityEngine
             playing = animation;
         }
 
-        public void Stop()
-        {
-            playing = null;
-        }
+        public void Stop() => playing = null;
 
         public void Sample()
         {
@@ -69,10 +57,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-        }
+        public void SetFloat(string name, float value) => floats[name] = value;
     }
 
     public class Renderer : Component
@@ -82,11 +67,11 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        float[] blendShapeWeights = new float[1];
+        float[] blendShapeWeights;
 
         public void SetBlendShapeWeight(int index, float value)
         {
-            if (index >= blendShapeWeights.Length)
+            if (index >= (blendShapeWeights?.Length ?? 0))
             {
                 Array.Resize(ref blendShapeWeights, index + 1);
             }
@@ -98,10 +83,7 @@ namespace UnityEngine
     {
         Vector3 torque;
 
-        public void AddTorque(Vector3 torque)
-        {
-            this.torque += torque;
-        }
+        public void AddTorque(Vector3 torque) => this.torque += torque;
     }
 
     public class CanvasGroup : Component

@@ -28,10 +28,7 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-        {
-            return Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
-        }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) => Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
     }
 
     /// <summary>

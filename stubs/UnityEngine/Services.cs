@@ -25,25 +25,13 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => Host.mousePosition;
 
-        public static float GetAxis(string axisName)
-        {
-            return Host.axes.TryGetValue(axisName, out float value) ? value : 0;
-        }
+        public static float GetAxis(string axisName) => Host.axes.TryGetValue(axisName, out float value) ? value : 0;
 
-        public static bool GetButton(string buttonName)
-        {
-            return Host.held.Contains(buttonName);
-        }
+        public static bool GetButton(string buttonName) => Host.held.Contains(buttonName);
 
-        public static bool GetButtonDown(string buttonName)
-        {
-            return Host.down.Contains(buttonName);
-        }
+        public static bool GetButtonDown(string buttonName) => Host.down.Contains(buttonName);
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return Host.down.Contains(key.ToString());
-        }
+        public static bool GetKeyDown(KeyCode key) => Host.down.Contains(key.ToString());
     }
 
     /// <summary>
@@ -64,10 +52,7 @@ namespace UnityEngine
             File.WriteAllLines(Host.prefsPath, lines);
         }
 
-        public static void DeleteAll()
-        {
-            File.Delete(Host.prefsPath);
-        }
+        public static void DeleteAll() => File.Delete(Host.prefsPath);
     }
 
     public static class Application
@@ -99,10 +84,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public class HeaderAttribute : Attribute
@@ -120,9 +102,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>
         /// Loads at the end of the frame: the scene's objects go and the registered builder runs.
         /// </summary>
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Host.sceneToLoad = sceneBuildIndex;
-        }
+        public static void LoadScene(int sceneBuildIndex) => Host.sceneToLoad = sceneBuildIndex;
     }
 }
