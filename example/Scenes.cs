@@ -14,8 +14,8 @@ public static class Scenes
     /// </summary>
     public static readonly Dictionary<string, Action> clicks = new Dictionary<string, Action>();
 
-    // Layers of the pickup items and of the armour with its bolt places.
-    const int itemLayer = 8, armourLayer = 9;
+    // Layers of the pickup items, of the armour with its bolt places, and of the dirt.
+    const int itemLayer = 8, armourLayer = 9, dirtLayer = 10;
 
     public static void Register()
     {
@@ -91,6 +91,11 @@ public static class Scenes
         spawner.spawner = Make("spawner", 0, 2, 6).transform;
         spawner.bgSmoke = Add<ParticleSystem>("bgSmoke");
         spawner.armours = new Rigidbody[3];
+        // A dirt blob: its child holds DirtAmount and the collider that the cloth scrubs.
+        GameObject dirt = Make("DirtBlob");
+        dirt.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        Box("Dirt", "Untagged", dirtLayer, 0.1f, 0, 0, 0, dirt.transform).AddComponent<DirtAmount>();
+        Host.Prefab(dirt);
         game.brokenArmourPrefabs = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -104,6 +109,13 @@ public static class Scenes
             {
                 Box("BoltPlace" + (b + 1), "BoltPlace", armourLayer, 0.05f, b % 2 * 0.2f - 0.1f, 0.1f, b / 2 * 0.2f - 0.1f, boltList.transform).AddComponent<Renderer>();
             }
+            var dirtGenerator = mesh.gameObject.AddComponent<DirtGenerator>();
+            dirtGenerator.childContainer = Make("DirtContainer", 0, 0, 0, mesh.transform).transform;
+            dirtGenerator.centerOfArtifact = mesh.transform;
+            dirtGenerator.dirtObj = dirt;
+            dirtGenerator.centerOffset = 0.5f;
+            dirtGenerator.numberOfRays = 10;
+            dirtGenerator.mask = 1 << armourLayer;
             Host.Prefab(mesh.gameObject);
             game.brokenArmourPrefabs[i] = mesh.gameObject;
             spawner.armours[i] = Add<Rigidbody>("ThrownArmour" + (i + 1));
@@ -135,7 +147,7 @@ public static class Scenes
 
         // The items lie below the armour, within reach; the cursor rests at the lower right.
         player.highScore = score;
-        player.selectionMask = 1 << itemLayer;
+        player.selectionMask = 1 << itemLayer | 1 << dirtLayer;
         player.mask = 1 << armourLayer;
         player.moveSpeed = 10;
         player.rotateSpeed = 10;
@@ -170,5 +182,7 @@ public static class Scenes
         player.bolt_src = Add<AudioSource>("bolt_src");
         player.pickup_src = Add<AudioSource>("pickup_src");
         player.cloth_src = Add<AudioSource>("cloth_src");
+        Add<AudioSource>("CleanDingAudio");
+        Add<ParticleSystem>("DirtCleanSplash");
     }
 }

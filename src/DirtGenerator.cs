@@ -12,7 +12,11 @@ public class DirtGenerator : MonoBehaviour
     public int numberOfRays = 30;
     public LayerMask mask;
 
-
+    void Start()
+    {
+        // Each new piece comes dirty.
+        GenerateDirt(numberOfRays);
+    }
 
     /// <summary>
     /// The parameter hides the numberOfRays field.

@@ -65,6 +65,12 @@ public class Player : MonoBehaviour
             // Highlight and pick up items
             if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit selectionHit, 1.5f, selectionMask))
             {
+                // Scrub dirt with the cloth held on it
+                if (Input.GetButton("Fire1") && hasPickedCloth && selectionHit.collider.GetComponent<DirtAmount>() != null)
+                {
+                    selectionHit.collider.GetComponent<DirtAmount>().DecreaseDirt();
+                }
+
                 if (Input.GetButtonDown("Fire1"))
                 {
 

@@ -335,4 +335,17 @@ public class GameTests : IDisposable
         Game.objectRotator.SetRotationsToZero();
         Assert.Equal(new Vector3(0, 0, 0).ToString(), holder.localEulerAngles.ToString());
     }
+
+    [Fact]
+    public void ANewPieceIsDirtyAndTheClothScrubsABlobAway()
+    {
+        Run("click Start", "wait 0.5");
+        Transform dirt = Game.currentArmour.transform.GetChild(1);
+        int blobs = dirt.childCount;
+        Assert.True(blobs > 0);
+        Hit("clothItem", 1);
+        Run("aim Dirt", "hold Fire1 0.4", "wait 0.4");
+        Assert.Equal(blobs - 1, dirt.childCount);
+        Assert.Equal(1, Count("sound: CleanDingAudio"));
+    }
 }
