@@ -22,6 +22,7 @@ public static class Play
     {
         Scenes.Register();
         inputs.Clear();
+        Host.down.Clear();
         Host.held.Clear();
         Host.axes.Clear();
         Host.quit = false;

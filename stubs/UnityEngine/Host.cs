@@ -108,6 +108,7 @@ namespace UnityEngine
                 Remove(obj);
             }
             toDestroy.Clear();
+            behaviours.RemoveAll(b => b.destroyed);
             time += Time.deltaTime;
             down.Clear();
             if (sceneToLoad is int index)
@@ -139,7 +140,6 @@ namespace UnityEngine
                     Remove(child.gameObject);
                 }
             }
-            behaviours.RemoveAll(b => b.destroyed);
         }
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
