@@ -343,9 +343,12 @@ public class GameTests : IDisposable
         Transform dirt = Game.currentArmour.transform.GetChild(1);
         int blobs = dirt.childCount;
         Assert.True(blobs > 0);
+        Transform blob = GameObject.Find("Dirt").transform.parent;
         Hit("clothItem", 1);
-        Run("aim Dirt", "hold Fire1 0.4", "wait 0.4");
-        Assert.Equal(blobs - 1, dirt.childCount);
-        Assert.Equal(1, Count("sound: CleanDingAudio"));
+        // Blobs can overlap and share the scrubbing, so the cloth stays long enough for the one aimed at.
+        Run("aim Dirt", "hold Fire1 1", "wait 1");
+        Assert.Null(blob.parent);
+        Assert.True(dirt.childCount < blobs);
+        Assert.Equal(blobs - dirt.childCount, Count("sound: CleanDingAudio"));
     }
 }
