@@ -32,13 +32,13 @@ public class GenerateBrokenArmour : MonoBehaviour
         boltListTr = brokenArmourMesh.transform.GetChild(0).transform;
         bashes = 100;
         // Blend shape 0 at 100 is fully dented; each bash lowers it.
-        brokenArmourMesh.SetBlendShapeWeight(0, 100f);
+        brokenArmourMesh.SetBlendShapeWeight(0, bashes);
         materialShine = 0.323f;
         // The shared material is changed directly, so every object using it shows these values.
-        triplanarMat.SetFloat("_Glossiness", 0.323f);
+        triplanarMat.SetFloat("_Glossiness", materialShine);
 
         darkness = 5f;
-        triplanarMat.SetFloat("_OcclusionStrength", 5f);
+        triplanarMat.SetFloat("_OcclusionStrength", darkness);
 
         setBolts = false;
     }
