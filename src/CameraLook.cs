@@ -64,13 +64,13 @@ public class CameraLook : MonoBehaviour
         {
             // Per-frame axis input is capped to plus or minus maxRotateSpeedAmount to limit sudden
             // flicks.
-            inputX = Mathf.Clamp((Input.GetAxis("Mouse X")), -maxRotateSpeedAmount, maxRotateSpeedAmount);
-            inputY = Mathf.Clamp((Input.GetAxis("Mouse Y")), -maxRotateSpeedAmount, maxRotateSpeedAmount);
+            inputX = Mathf.Clamp(Input.GetAxis("Mouse X"), -maxRotateSpeedAmount, maxRotateSpeedAmount);
+            inputY = Mathf.Clamp(Input.GetAxis("Mouse Y"), -maxRotateSpeedAmount, maxRotateSpeedAmount);
         }
         else
         {
-            inputX = Mathf.Clamp((Input.GetAxis("Joy X")), -maxRotateSpeedAmount, maxRotateSpeedAmount);
-            inputY = Mathf.Clamp((Input.GetAxis("Joy Y")), -maxRotateSpeedAmount, maxRotateSpeedAmount);
+            inputX = Mathf.Clamp(Input.GetAxis("Joy X"), -maxRotateSpeedAmount, maxRotateSpeedAmount);
+            inputY = Mathf.Clamp(Input.GetAxis("Joy Y"), -maxRotateSpeedAmount, maxRotateSpeedAmount);
         }
     }
 

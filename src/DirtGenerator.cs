@@ -36,7 +36,7 @@ public class DirtGenerator : MonoBehaviour
             {
                 // Dirt uses this generator's rotation, not the surface normal.
                 GameObject newDirt = Instantiate(dirtObj, hit.point, transform.rotation);
-                newDirt.transform.parent = childContainer.transform;
+                newDirt.transform.parent = childContainer;
             }
         }  
     }

@@ -76,9 +76,8 @@ public class GameManager : MonoBehaviour
         // The piece just used is excluded so the next one always differs, which needs at least two
         // prefabs.
         previousChoice = currentChoice;
-        currentChoice = (RandomWithExclusion(0, brokenArmourPrefabs.Length, previousChoice));
-        GameObject newArmour = Instantiate(brokenArmourPrefabs[currentChoice], brokenArmourHolder.position, brokenArmourPrefabs[currentChoice].transform.rotation, brokenArmourHolder);
-        currentArmour = newArmour;
+        currentChoice = RandomWithExclusion(0, brokenArmourPrefabs.Length, previousChoice);
+        currentArmour = Instantiate(brokenArmourPrefabs[currentChoice], brokenArmourHolder.position, brokenArmourPrefabs[currentChoice].transform.rotation, brokenArmourHolder);
         // Forces a fixed local orientation under the holder regardless of prefab rotation.
         currentArmour.transform.localEulerAngles = new Vector3(-90f, 0, 0);
     }

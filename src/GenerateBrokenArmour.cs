@@ -29,7 +29,7 @@ public class GenerateBrokenArmour : MonoBehaviour
         // the holder.
         brokenArmourMesh = armourHolder.GetComponentInChildren<SkinnedMeshRenderer>();
         // The bolt list must be the first child of the mesh object.
-        boltListTr = brokenArmourMesh.transform.GetChild(0).transform;
+        boltListTr = brokenArmourMesh.transform.GetChild(0);
         bashes = 100;
         // Blend shape 0 at 100 is fully dented; each bash lowers it.
         brokenArmourMesh.SetBlendShapeWeight(0, bashes);
