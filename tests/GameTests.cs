@@ -8,7 +8,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, through the example's scenes, play script and the stand-in's frame loop.
+/// One test for each thing the game does, through the example's scenes, play script and the
+/// stand-in's frame loop.
 /// </summary>
 public class GameTests : IDisposable
 {
